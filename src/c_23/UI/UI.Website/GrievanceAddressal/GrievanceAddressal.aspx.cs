@@ -464,7 +464,7 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
         try
         {
             string sAppPath = Server.MapPath("~");
-            map.ExeConfigFilename = sAppPath + "\\web.config";
+            map.ExeConfigFilename = Path.Combine(sAppPath, "web.config");
 
             System.Configuration.Configuration config = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None);
 
