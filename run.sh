@@ -81,7 +81,7 @@ test)
     build
     port=${TEST_PORT:-8081} suffix=${TEST_PORT:+_$TEST_PORT}
     databases "TDS_test$suffix" "TDSGrievance_test$suffix" fresh
-    tmp=$(mktemp -d)
+    tmp=$(mktemp -d) && chmod 755 "$tmp"
     trap 'stop "$tmp/run"; rm -rf "$tmp"' EXIT
     cp -r "$site" "$tmp/site"
     sed -i -e "s/initial catalog=TDS\"/initial catalog=TDS_test$suffix\"/" \

@@ -54,7 +54,10 @@ namespace Jalsano.TDS.Tests
             Response = response;
             address = response.RequestMessage.RequestUri;
             Html = response.Content.ReadAsStringAsync().Result;
-            Assert.DoesNotContain("Server Error", Html);
+            if (Html.Contains("Server Error"))
+            {
+                Assert.Fail(Regex.Replace(Html, "<[^>]+>|\\s+", " "));
+            }
             return Html;
         }
 
@@ -72,14 +75,17 @@ namespace Jalsano.TDS.Tests
             }
             fields["__EVENTTARGET"] = target ?? "";
             fields["__EVENTARGUMENT"] = "";
-            MultipartFormDataContent content = new MultipartFormDataContent();
-            foreach (var field in fields)
-            {
-                content.Add(new StringContent(field.Value), field.Key);
-            }
+            HttpContent content = new StringContent(string.Join("&", fields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value))),
+                System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
             if (file != null)
             {
-                content.Add(new ByteArrayContent(fileBytes), prefix + "fupZipFile", file);
+                MultipartFormDataContent multipart = new MultipartFormDataContent();
+                foreach (var field in fields)
+                {
+                    multipart.Add(new StringContent(field.Value), field.Key);
+                }
+                multipart.Add(new ByteArrayContent(fileBytes), prefix + "fupZipFile", file);
+                content = multipart;
             }
             return Read(client.PostAsync(address, content).Result);
         }
@@ -91,7 +97,7 @@ namespace Jalsano.TDS.Tests
             foreach (Match input in Regex.Matches(Html, "<input[^>]*>"))
             {
                 string name = Attribute(input.Value, "name"), type = Attribute(input.Value, "type") ?? "text";
-                if (name != null && type != "submit" && type != "file" && !input.Value.Contains("disabled"))
+                if (name != null && type != "submit" && type != "button" && type != "file" && !input.Value.Contains("disabled"))
                 {
                     fields[name] = HttpUtility.HtmlDecode(Attribute(input.Value, "value") ?? "");
                 }
