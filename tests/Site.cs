@@ -49,6 +49,11 @@ namespace Jalsano.TDS.Tests
             return Read(client.GetAsync(new Uri(new Uri(Url), path)).Result);
         }
 
+        public string PostJson(string path, string json)
+        {
+            return Read(client.PostAsync(new Uri(new Uri(Url), path), new StringContent(json, System.Text.Encoding.UTF8, "application/json")).Result);
+        }
+
         private string Read(HttpResponseMessage response)
         {
             Response = response;
