@@ -91,7 +91,7 @@ namespace Jalsano.TDS.Tests
             foreach (Match input in Regex.Matches(Html, "<input[^>]*>"))
             {
                 string name = Attribute(input.Value, "name"), type = Attribute(input.Value, "type") ?? "text";
-                if (name != null && type != "submit" && type != "file" && !input.Value.Contains("disabled"))
+                if (name != null && type != "submit" && type != "button" && type != "file" && !input.Value.Contains("disabled"))
                 {
                     fields[name] = HttpUtility.HtmlDecode(Attribute(input.Value, "value") ?? "");
                 }
@@ -173,6 +173,13 @@ namespace Jalsano.TDS.Tests
         {
             Match m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
             return m.Success ? m.Groups[1].Value : null;
+        }
+
+        /// <summary>Posts a __doPostBack of the target as a browser does: without the type="button" inputs, whose posted value makes Mono raise that button's event instead.</summary>
+        public string PostBack(string target)
+        {
+            Html = Regex.Replace(Html, "<input type=\"button\"[^>]*>", "");
+            return Post(target: target);
         }
     }
 }
