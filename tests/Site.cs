@@ -185,5 +185,12 @@ namespace Jalsano.TDS.Tests
             Match m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
             return m.Success ? m.Groups[1].Value : null;
         }
+
+        /// <summary>Posts a __doPostBack of the target as a browser does: without the type="button" inputs, whose posted value makes Mono raise that button's event instead.</summary>
+        public string PostBack(string target)
+        {
+            Html = Regex.Replace(Html, "<input type=\"button\"[^>]*>", "");
+            return Post(target: target);
+        }
     }
 }
