@@ -44,7 +44,7 @@ public static class Req
 
     public static List<string> All(string html, string re) => Regex.Matches(html, re).Cast<Match>().Select(m => m.Groups[1].Value).ToList();
     public static List<string> Refs(Site s) => All(s.Html, "\\$lnkLoadData&#39;[^>]*>(\\d+)<");
-    public static void Click(Site s, string link, string id) => s.PostBack(s.LinkTarget(link, id + "</a>"));
+    public static void Click(Site s, string link, string id) => s.Post(target: s.LinkTarget(link, id + "</a>"));
     public static void Open(Site s, string name) => Click(s, "lnkLoadData", Find(s, name).Single());
 
     public static void SetStatus(string user, string name, string status)

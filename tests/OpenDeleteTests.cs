@@ -29,7 +29,7 @@ public class OpenDeleteTests
         Site s = Clerk();
         Raise(s, n, file: "a.zip");
         Open(s, n);
-        s.PostBack(s.LinkTarget("lnkDownloadZipFile"));
+        s.Post(target: s.LinkTarget("lnkDownloadZipFile"));
         Assert.Matches("^attachment; filename=a-[\\d-]{13}\\.zip$", s.Response.Content.Headers.GetValues("Content-Disposition").Single());
         Assert.Equal(Zip, s.Response.Content.ReadAsByteArrayAsync().Result);
     }

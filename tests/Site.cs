@@ -59,7 +59,7 @@ namespace Jalsano.TDS.Tests
             Response = response;
             address = response.RequestMessage.RequestUri;
             Html = response.Content.ReadAsStringAsync().Result;
-            if (Html.Contains("Server Error"))
+            if (!response.IsSuccessStatusCode)
             {
                 Assert.Fail(Regex.Replace(Html, "<[^>]+>|\\s+", " "));
             }
@@ -141,7 +141,7 @@ namespace Jalsano.TDS.Tests
 
         public bool Disabled(string id)
         {
-            return Regex.Match(Html, "<[^>]*id=\"ctl00_MainContent_" + id + "\"[^>]*>").Value.Contains("disabled");
+            return Regex.Match(Html, "<[^<]*id=\"ctl00_MainContent_" + id + "\"[^<]*").Value.Contains("disabled");
         }
 
         public string Text(string id)
@@ -184,13 +184,6 @@ namespace Jalsano.TDS.Tests
         {
             Match m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
             return m.Success ? m.Groups[1].Value : null;
-        }
-
-        /// <summary>Posts a __doPostBack of the target as a browser does: without the type="button" inputs, whose posted value makes Mono raise that button's event instead.</summary>
-        public string PostBack(string target)
-        {
-            Html = Regex.Replace(Html, "<input type=\"button\"[^>]*>", "");
-            return Post(target: target);
         }
     }
 }
