@@ -35,8 +35,8 @@ namespace Jalsano.TDS.Tests
         {
             Site site = Site.SignIn("clerk1");
             string name = "Suggested" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            WorkflowTests.Raise(site, name + " (E1001)");
-            site.Post(new Dictionary<string, string> { { "txtSearchName", name } }, "btnSearch");
+            Requests.Raise(site, name + " (E1001)");
+            Requests.Search(site, name);
             Assert.Contains("<td>" + name + " </td>", site.Html);
             Assert.DoesNotContain("<td>" + name + " (E1001)", site.Html);
         }

@@ -1,89 +1,94 @@
 using System.IO;
 using System.Linq;
 using Xunit;
-using Jalsano.TDS.Tests;
-using static Req;
+using static Jalsano.TDS.Tests.Requests;
 
-public class OpenDeleteTests
+namespace Jalsano.TDS.Tests
 {
-    static readonly string[] Locked = { "ddlGrievanceForm", "ddlSelectionType", "ddlFinYear" };
-
-    [Fact]
-    public void OpenFillsLocksAndShowsHistory()
+    public class OpenDeleteTests
     {
-        string n = Name();
-        Raise(Clerk(), n, "OPENP1234Q", "2", "3", Old);
-        Site s = Clerk();
-        Open(s, n);
-        Assert.Equal(new[] { "2", "3", Old, "3", "True", "1" }, Locked.Concat(new[] { "ddlQuarter", "ddlCBSUpdate", "ddlStatus" }).Select(s.Selected));
-        Assert.Equal(new[] { "C1", n, "OPENP1234Q", "7", "TX1", "1" }, new[] { "txtCustomerID", "txtCustomerName", "txtPANtoUpdate", "txtDeductionSlNo", "txtCBSTranID", "txtSerialNo" }.Select(s.Value));
-        Assert.Matches("<td>New</td>\\s*<td>l1</br>l2</td>\\s*<td>[\\d: -]{16}</td>\\s*<td>clerk1</td>", s.Html);
-        Assert.DoesNotContain("lnkDownloadZipFile", s.Html);
-        Assert.All(Locked, id => Assert.True(s.Disabled(id)));
-    }
+        private static readonly string[] Locked = { "ddlGrievanceForm", "ddlSelectionType", "ddlFinYear" };
 
-    [Fact]
-    public void DownloadReturnsTheStoredZip()
-    {
-        string n = Name();
-        Site s = Clerk();
-        Raise(s, n, file: "a.zip");
-        Open(s, n);
-        s.Post(target: s.LinkTarget("lnkDownloadZipFile"));
-        Assert.Matches("^attachment; filename=a-[\\d-]{13}\\.zip$", s.Response.Content.Headers.GetValues("Content-Disposition").Single());
-        Assert.Equal(Zip, s.Response.Content.ReadAsByteArrayAsync().Result);
-    }
+        [Fact]
+        public void OpeningARequestFillsAndLocksTheFormAndShowsItsHistory()
+        {
+            string name = UniqueName("Open");
+            Raise(Site.SignIn("clerk1"), name, "OPENP1234Q", "2", "3", OldYear);
+            Site site = Site.SignIn("clerk1");
+            Open(site, name);
+            Assert.Equal(new[] { "2", "3", OldYear, "3", "True", "1" }, Locked.Concat(new[] { "ddlQuarter", "ddlCBSUpdate", "ddlStatus" }).Select(site.Selected));
+            Assert.Equal(new[] { "C1", name, "OPENP1234Q", "7", "TX1", "1" },
+                new[] { "txtCustomerID", "txtCustomerName", "txtPANtoUpdate", "txtDeductionSlNo", "txtCBSTranID", "txtSerialNo" }.Select(site.Value));
+            Assert.Matches("<td>New</td>\\s*<td>l1</br>l2</td>\\s*<td>[\\d: -]{16}</td>\\s*<td>clerk1</td>", site.Html);
+            Assert.DoesNotContain("lnkDownloadZipFile", site.Html);
+            Assert.All(Locked, id => Assert.True(site.Disabled(id)));
+        }
 
-    [Fact]
-    public void DeleteRemovesRequestAndFile()
-    {
-        string n = Name();
-        Site s = Clerk();
-        Raise(s, n, file: n + ".zip");
-        bool Stored() => Directory.GetFiles(Site.Dir, "*", SearchOption.AllDirectories).Any(f => f.Contains(n + "-"));
-        Assert.True(Stored());
-        Click(s, "hlnkDelete", Find(s, n).Single());
-        Assert.Contains("Request deleted successfully.", s.Alerts());
-        Assert.Empty(Find(s, n));
-        Assert.False(Stored());
-    }
+        [Fact]
+        public void DownloadSendsTheStoredZip()
+        {
+            string name = UniqueName("Open");
+            Site site = Site.SignIn("clerk1");
+            Raise(site, name, file: "a.zip");
+            Open(site, name);
+            site.Post(target: site.LinkTarget("lnkDownloadZipFile"));
+            Assert.Matches("^attachment; filename=a-[\\d-]{13}\\.zip$", site.Response.Content.Headers.GetValues("Content-Disposition").Single());
+            Assert.Equal(Zip, site.Response.Content.ReadAsByteArrayAsync().Result);
+        }
 
-    [Fact]
-    public void NewEmptiesTheForm()
-    {
-        string n = Name();
-        Site s = Clerk();
-        Raise(s, n, form: "2", year: Old);
-        Open(s, n);
-        s.Post(button: "btnNew");
-        Assert.Equal(new[] { "", "", "", "", "", "-1" }, new[] { "txtCustomerID", "txtCustomerName", "txtPANtoUpdate", "txtDeductionSlNo", "txtSerialNo", "hdnGrievanceID" }.Select(s.Value));
-        Assert.Equal(new[] { "-1", "-1", Year, "-1", "-1" }, Locked.Concat(new[] { "ddlQuarter", "ddlStatus" }).Select(s.Selected));
-    }
+        [Fact]
+        public void DeleteRemovesTheRequestAndItsFile()
+        {
+            string name = UniqueName("Open");
+            Site site = Site.SignIn("clerk1");
+            Raise(site, name, file: name + ".zip");
+            Assert.Contains(Directory.GetFiles(Site.Dir), f => f.Contains(name + "-"));
+            Click(site, "hlnkDelete", Search(site, name).Single());
+            Assert.Equal(new[] { "Request deleted successfully." }, site.Alerts());
+            Assert.Empty(Search(site, name));
+            Assert.DoesNotContain(Directory.GetFiles(Site.Dir), f => f.Contains(name + "-"));
+        }
 
-    [Fact]
-    public void DeleteOnlyNewAlreadyDeletedAndSuperAdminLinks()
-    {
-        string n = Name(), gone = "Correction Request already deleted.\\nClick Show All to refresh details.";
-        Site s = Clerk(), other = Site.SignIn("admin1");
-        Raise(s, n + "A"); Raise(s, n + "B");
-        SetStatus("admin1", n + "B", "9"); SetStatus("clerk1", n + "B", "7");
-        Find(other, n);
-        var ids = Find(s, n);
-        Assert.Contains("return OnDelete(", s.Html);
-        Click(s, "hlnkDelete", ids[0]);
-        Assert.Contains("Deletion is allowed only for Request with \"New\" Status.", s.Alerts());
-        Click(s, "lnkLoadData", ids[0]);
-        Assert.True(s.Disabled("btnSave"));
-        Click(s, "hlnkDelete", ids[1]);
-        Assert.Contains("Request deleted successfully.", s.Alerts());
-        Assert.Equal(ids[0], Find(s, n).Single());
-        Click(other, "lnkLoadData", ids[1]);
-        Assert.Contains(gone, other.Alerts());
-        Click(other, "hlnkDelete", ids[1]);
-        Assert.Contains(gone, other.Alerts());
-        s = Site.SignIn("superadmin");
-        Assert.Single(Find(s, n));
-        Assert.Null(s.LinkTarget("hlnkDelete"));
-        Assert.DoesNotContain("return OnDelete(", s.Html);
+        [Fact]
+        public void NewEmptiesTheForm()
+        {
+            string name = UniqueName("Open");
+            Site site = Site.SignIn("clerk1");
+            Raise(site, name, form: "2", year: OldYear);
+            Open(site, name);
+            site.Post(button: "btnNew");
+            Assert.Equal(new[] { "", "", "", "", "", "-1" },
+                new[] { "txtCustomerID", "txtCustomerName", "txtPANtoUpdate", "txtDeductionSlNo", "txtSerialNo", "hdnGrievanceID" }.Select(site.Value));
+            Assert.Equal(new[] { "-1", "-1", Year, "-1", "-1" }, Locked.Concat(new[] { "ddlQuarter", "ddlStatus" }).Select(site.Selected));
+        }
+
+        [Fact]
+        public void OnlyNewRequestsDeleteAndADeletedRequestIsReportedAsSuch()
+        {
+            string name = UniqueName("Open"), gone = "Correction Request already deleted.\\nClick Show All to refresh details.";
+            Site site = Site.SignIn("clerk1"), other = Site.SignIn("admin1");
+            Raise(site, name + "A");
+            Raise(site, name + "B");
+            SetStatus("admin1", name + "B", "9");
+            SetStatus("clerk1", name + "B", "7");
+            Search(other, name);
+            var listed = Search(site, name);
+            Assert.Contains("return OnDelete(", site.Html);
+            Click(site, "hlnkDelete", listed[0]);
+            Assert.Equal(new[] { "Deletion is allowed only for Request with \"New\" Status." }, site.Alerts());
+            Click(site, "lnkLoadData", listed[0]);
+            Assert.True(site.Disabled("btnSave"));
+            Click(site, "hlnkDelete", listed[1]);
+            Assert.Equal(new[] { "Request deleted successfully." }, site.Alerts());
+            Assert.Equal(listed[0], Search(site, name).Single());
+            Click(other, "lnkLoadData", listed[1]);
+            Assert.Equal(new[] { gone }, other.Alerts());
+            Click(other, "hlnkDelete", listed[1]);
+            Assert.Equal(new[] { gone }, other.Alerts());
+            site = Site.SignIn("superadmin");
+            Assert.Single(Search(site, name));
+            Assert.Null(site.LinkTarget("hlnkDelete"));
+            Assert.DoesNotContain("return OnDelete(", site.Html);
+        }
     }
 }

@@ -72,7 +72,11 @@ namespace Jalsano.TDS.Tests
             Dictionary<string, string> fields = Fields();
             foreach (var change in changes ?? new Dictionary<string, string>())
             {
-                fields[prefix + change.Key] = change.Value;
+                // As in a browser, only the controls that the page shows and enables take a value.
+                if (fields.ContainsKey(prefix + change.Key))
+                {
+                    fields[prefix + change.Key] = change.Value;
+                }
             }
             if (button != null)
             {
