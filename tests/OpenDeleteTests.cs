@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 using static Jalsano.TDS.Tests.Requests;
 
@@ -25,7 +26,7 @@ namespace Jalsano.TDS.Tests
         }
 
         [Fact]
-        public void DownloadSendsTheStoredZip()
+        public async Task DownloadSendsTheStoredZip()
         {
             string name = UniqueName("Open");
             Site site = Site.SignIn("clerk1");
@@ -33,7 +34,7 @@ namespace Jalsano.TDS.Tests
             Open(site, name);
             site.Post(target: site.LinkTarget("lnkDownloadZipFile"));
             Assert.Matches("^attachment; filename=a-[\\d-]{13}\\.zip$", site.Response.Content.Headers.GetValues("Content-Disposition").Single());
-            Assert.Equal(Zip, site.Response.Content.ReadAsByteArrayAsync().Result);
+            Assert.Equal(Zip, await site.Response.Content.ReadAsByteArrayAsync());
         }
 
         [Fact]
