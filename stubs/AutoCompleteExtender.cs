@@ -13,8 +13,6 @@ namespace AjaxControlToolkit
             get { return (string)ViewState["ServiceMethod"]; }
             set { ViewState["ServiceMethod"] = value; }
         }
-        public int CompletionSetCount { get; set; } = 10;
-        public int MinimumPrefixLength { get; set; } = 1;
 
         protected override void Render(HtmlTextWriter writer)
         {
@@ -23,11 +21,11 @@ namespace AjaxControlToolkit
             writer.Write("<datalist id=\"" + ClientID + "\"></datalist><script type=\"text/javascript\">(function(){" +
                 "var box=document.getElementById('" + target.ClientID + "'),list=document.getElementById('" + ClientID + "');" +
                 "box.setAttribute('list','" + ClientID + "');box.setAttribute('autocomplete','off');" +
-                "box.addEventListener('input',function(){if(box.value.length<" + MinimumPrefixLength + ")return;" +
+                "box.addEventListener('input',function(){if(!box.value)return;" +
                 "var x=new XMLHttpRequest();x.open('POST','" + url + "');x.setRequestHeader('Content-Type','application/json; charset=utf-8');" +
                 "x.onload=function(){if(x.status!=200)return;list.innerHTML='';(JSON.parse(x.responseText).d||[]).forEach(function(s){" +
                 "var o=document.createElement('option');o.value=s;list.appendChild(o);});};" +
-                "x.send(JSON.stringify({prefixText:box.value,count:" + CompletionSetCount + "}));});})();</script>");
+                "x.send(JSON.stringify({prefixText:box.value,count:10}));});})();</script>");
         }
     }
 }
