@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # ./run.sh start  builds, prepares MariaDB and serves the site on http://127.0.0.1:8080/ (./run.sh stop ends it)
-# ./run.sh test   builds, serves a copy of the site on fresh test databases at port 8081 (or $TEST_PORT), runs the tests, stops
+# ./run.sh test   builds, serves a copy of the site on fresh test databases at port 8081, runs the tests, stops
 set -euo pipefail
 root=$(cd "$(dirname "$0")" && pwd)
 site="$root/src/c_23/UI/UI.Website"
@@ -79,15 +79,13 @@ stop)
     ;;
 test)
     build
-    port=${TEST_PORT:-8081} suffix=${TEST_PORT:+_$TEST_PORT}
-    databases "TDS_test$suffix" "TDSGrievance_test$suffix" fresh
+    databases TDS_test TDSGrievance_test fresh
     tmp=$(mktemp -d) && chmod 755 "$tmp"
     trap 'stop "$tmp/run"; rm -rf "$tmp"' EXIT
     cp -r "$site" "$tmp/site"
-    sed -i -e "s/initial catalog=TDS\"/initial catalog=TDS_test$suffix\"/" \
-        -e "s/value=\"TDSGrievance\"/value=\"TDSGrievance_test$suffix\"/" "$tmp/site/web.config"
-    serve "$tmp/site" "$port" "$tmp/run"
-    SITE_URL=http://127.0.0.1:$port/ SITE_DIR="$tmp/site" dotnet test "$root/tests/Jalsano.TDS.Tests.csproj" -nologo
+    sed -i -e 's/initial catalog=TDS"/initial catalog=TDS_test"/' -e 's/value="TDSGrievance"/value="TDSGrievance_test"/' "$tmp/site/web.config"
+    serve "$tmp/site" 8081 "$tmp/run"
+    SITE_URL=http://127.0.0.1:8081/ SITE_DIR="$tmp/site" dotnet test "$root/tests/Jalsano.TDS.Tests.csproj" -nologo
     ;;
 *)
     echo "usage: ./run.sh start|stop|test" >&2

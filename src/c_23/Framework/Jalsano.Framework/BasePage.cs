@@ -36,11 +36,11 @@ namespace Jalsano.Framework
         /// </summary>
         public string Decrypt_Query_String_Others(string token, bool isUrl)
         {
-            if (string.IsNullOrEmpty(token) || token.IndexOf('.') < 0)
+            int pos = string.IsNullOrEmpty(token) ? -1 : token.IndexOf('.');
+            if (pos < 0)
             {
                 return null;
             }
-            int pos = token.IndexOf('.');
             return Decrypt(token.Substring(pos + 1), token.Substring(0, pos));
         }
 
