@@ -52,7 +52,7 @@ CONF
     echo $! > "$run/fastcgi.pid"
     nginx -c "$run/nginx.conf"
     for _ in $(seq 1 120); do
-        curl -s -o /dev/null "http://127.0.0.1:$port/Default.aspx" && return 0
+        curl -sf -o /dev/null "http://127.0.0.1:$port/Default.aspx" && return 0
         sleep 1
     done
     echo "the site did not answer on port $port" >&2
