@@ -47,6 +47,11 @@ namespace Jalsano.TDS.Tests
             site.Post(button: "btnShowNotClosed");
             Assert.DoesNotContain(name + "A", site.Html);
             Assert.Contains(name + "B", site.Html);
+            // Another page size keeps the filter; Show All drops it.
+            site.Post(Values("cmbGoTo", "20"), target: Site.Prefix + "cmbGoTo");
+            Assert.DoesNotContain(name + "A", site.Html);
+            site.Post(button: "btnShowAll");
+            Assert.Contains(name + "A", site.Html);
         }
 
         [Fact]

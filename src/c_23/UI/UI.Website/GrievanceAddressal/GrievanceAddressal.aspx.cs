@@ -44,7 +44,11 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
 
     private bool hasError;
     private bool fromDed;
-    private bool fromShwNotClosed;
+    private bool fromShwNotClosed
+    {
+        get { return ViewState["fromShwNotClosed"] != null && (bool)ViewState["fromShwNotClosed"]; }
+        set { ViewState["fromShwNotClosed"] = value; }
+    }
     private static int finYear;
     private static bool IsBranchZORO;
     public int branchID;
@@ -925,7 +929,7 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
     {
         if (txtSearchBranchCode.Text != "" && txtSearchBranchCode.Text != LoginBranchCode)
         {
-            if (branchCodes.Contains(txtSearchBranchCode.Text + ",") || branchCodes.Contains("," + txtSearchBranchCode.Text))
+            if (branchCodes.Split(',').Contains(txtSearchBranchCode.Text))
             {
                 branchCodes = txtSearchBranchCode.Text;
             }
@@ -945,6 +949,7 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
         }
 
         hdnIsSearchActive.Value = "1";
+        fromShwNotClosed = false;
         selectedPageSize.Value = "10"; /* Setting default page size */
         selectedPageIndex.Value = "1"; /* Resetting To First Page */
 
@@ -977,6 +982,7 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
     #region "btnShowAll_Click"
     protected void btnShowAll_Click(object sender, EventArgs e)
     {
+        fromShwNotClosed = false;
         selectedPageSize.Value = "10"; /* Setting default page size */
         selectedPageIndex.Value = "1"; /* Resetting To First Page */
         txtSearchName.Text = string.Empty;
@@ -1027,6 +1033,11 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
     private int LoadGrievanceDetails(int pageIndex, int pageSize,  int SearchValue)
     {
         int totrowCount = 0;
+        /* The branch code of the search applies to its later pages too */
+        if (txtSearchBranchCode.Text != "")
+        {
+            branchCodes = branchCodes.Split(',').Contains(txtSearchBranchCode.Text) ? txtSearchBranchCode.Text : "-1";
+        }
 
         List<GrievanceAddressal> gAddressals = new DeducteeFacade().GetGrievance(
            pageIndex,
@@ -1744,6 +1755,7 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
         }
         rptrDetails.Visible = false;
         btnRefresh.Visible = false;
+        fromShwNotClosed = false;
         selectedPageSize.Value = "10"; /* Setting default page size */
         selectedPageIndex.Value = "1"; /* Resetting To First Page */
         txtSearchName.Text = string.Empty;
@@ -2120,7 +2132,7 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
         queryString = queryString + "&ReferenceNo=" + Encrypt_Query_String_Others(txtSearchReferenceNo.Text.Trim(), rndKey, false);
         if (txtSearchBranchCode.Text != "" && txtSearchBranchCode.Text != LoginBranchCode)
         {
-            if (branchCodes.Contains(txtSearchBranchCode.Text + ",") || branchCodes.Contains("," + txtSearchBranchCode.Text))
+            if (branchCodes.Split(',').Contains(txtSearchBranchCode.Text))
             {
                 branchCodes = txtSearchBranchCode.Text;
             }
