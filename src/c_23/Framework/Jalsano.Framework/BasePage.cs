@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Web.UI;
@@ -12,7 +13,8 @@ namespace Jalsano.Framework
     public class BasePage : Page
     {
         #region "Application key"
-        private const string MasterKey = "Jalsano.TDS.QueryString";
+        // Set for the installation in the environment (run.sh makes one at each start), else a fresh one for this process.
+        private static readonly string MasterKey = Environment.GetEnvironmentVariable("TDS_QUERY_STRING_KEY") ?? new SecureRandom().GetRandomKey();
         #endregion
 
         #region "ShowAlertMessage"
@@ -24,15 +26,15 @@ namespace Jalsano.Framework
 
         #region "Query string encryption"
         /// <summary>
-        /// Encrypts a value with the given key; the token carries the key ahead of the cipher text.
+        /// Encrypts a value with the given key and the application's; the token carries the given key ahead of the cipher text.
         /// </summary>
         public string Encrypt_Query_String_Others(string value, string key, bool isUrl)
         {
-            return key + "." + Encrypt(value, key);
+            return key + "." + Encrypt(value, MasterKey + key);
         }
 
         /// <summary>
-        /// Decrypts a token made by Encrypt_Query_String_Others; null when it does not decrypt.
+        /// Decrypts a token made by Encrypt_Query_String_Others; null when it does not decrypt or was altered.
         /// </summary>
         public string Decrypt_Query_String_Others(string token, bool isUrl)
         {
@@ -41,7 +43,7 @@ namespace Jalsano.Framework
             {
                 return null;
             }
-            return Decrypt(token.Substring(pos + 1), token.Substring(0, pos));
+            return Decrypt(token.Substring(pos + 1), MasterKey + token.Substring(0, pos));
         }
 
         public string Decrypt_Query_String_Master(string token)
@@ -71,7 +73,9 @@ namespace Jalsano.Framework
                     byte[] data = Encoding.UTF8.GetBytes(value ?? "");
                     cs.Write(data, 0, data.Length);
                 }
-                return Convert.ToBase64String(ms.ToArray()).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+                byte[] token = ms.ToArray();
+                token = token.Concat(Sign(token, token.Length, key)).ToArray();
+                return Convert.ToBase64String(token).TrimEnd('=').Replace('+', '-').Replace('/', '_');
             }
         }
 
@@ -81,6 +85,16 @@ namespace Jalsano.Framework
             {
                 string base64 = token.Replace('-', '+').Replace('_', '/');
                 byte[] data = Convert.FromBase64String(base64.PadRight(base64.Length + (4 - base64.Length % 4) % 4, '='));
+                int length = data.Length - 32, difference = 0;
+                byte[] mac = Sign(data, length, key);
+                for (int i = 0; i < mac.Length; i++)
+                {
+                    difference |= mac[i] ^ data[length + i];
+                }
+                if (difference != 0)
+                {
+                    return null;
+                }
                 using (Aes aes = CreateAes(key))
                 {
                     byte[] iv = new byte[aes.BlockSize / 8];
@@ -88,13 +102,22 @@ namespace Jalsano.Framework
                     aes.IV = iv;
                     using (ICryptoTransform decryptor = aes.CreateDecryptor())
                     {
-                        return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(data, iv.Length, data.Length - iv.Length));
+                        return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(data, iv.Length, length - iv.Length));
                     }
                 }
             }
             catch (Exception)
             {
                 return null;
+            }
+        }
+
+        // HMAC-SHA256 of the first count bytes, so that an altered token does not decrypt.
+        private static byte[] Sign(byte[] data, int count, string key)
+        {
+            using (HMACSHA256 hmac = new HMACSHA256(Encoding.UTF8.GetBytes("mac:" + key)))
+            {
+                return hmac.ComputeHash(data, 0, count);
             }
         }
         #endregion
