@@ -150,7 +150,7 @@ namespace Jalsano.TDS.BusinessLayer.Facade
 
         #region "DeleteGrievanceDetail"
         /// <summary>
-        /// Deletes the request and its history; the rows deleted, or -1 when the database refuses.
+        /// Deletes the request and its history in one transaction; the rows deleted, or -1 when the database refuses (nothing is deleted then).
         /// </summary>
         public int DeleteGrievanceDetail(int grievanceID, string connectionString)
         {
@@ -162,7 +162,13 @@ namespace Jalsano.TDS.BusinessLayer.Facade
                 {
                     cmd.Parameters.AddWithValue("@grievanceID", grievanceID);
                     con.Open();
-                    return cmd.ExecuteNonQuery();
+                    using (MySqlTransaction tran = con.BeginTransaction())
+                    {
+                        cmd.Transaction = tran;
+                        int deleted = cmd.ExecuteNonQuery();
+                        tran.Commit();
+                        return deleted;
+                    }
                 }
             }
             catch (MySqlException)
