@@ -23,6 +23,12 @@ namespace Jalsano.TDS.Tests
             Assert.Matches("<td>New</td>\\s*<td>l1</br>l2</td>\\s*<td>[\\d: -]{16}</td>\\s*<td>clerk1</td>", site.Html);
             Assert.DoesNotContain("lnkDownloadZipFile", site.Html);
             Assert.All(Locked, id => Assert.True(site.Disabled(id)));
+            // A Form24Q only type opens while the list holds the types of Form26Q.
+            site = Site.SignIn("clerk1");
+            Raise(site, name + "S", type: "5");
+            site.Post(Values("ddlGrievanceForm", "2"), target: Site.Prefix + "ddlGrievanceForm");
+            Open(site, name + "S");
+            Assert.Equal("5", site.Selected("ddlSelectionType"));
         }
 
         [Fact]

@@ -1455,6 +1455,11 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
                 {
                     this.ddlGrievanceForm.SelectedValue = ddlGrievanceForm.Items.FindByValue(getResult.FormID.ToString()).Value;
                     this.ddlGrievanceForm.Enabled = false;
+                    if (ddlSelectionType.Items.FindByText(getResult.GrievanceName.ToString()) == null)
+                    {
+                        /* A Form24Q only type, while the list holds the types of another form */
+                        ddlSelectionType.Items.Add(new ListItem(getResult.GrievanceName, getResult.CorrectionTypeID.ToString()));
+                    }
                     ddlSelectionType.SelectedValue = ddlSelectionType.Items.FindByText(getResult.GrievanceName.ToString()).Value;
                     ddlSelectionType.Enabled = false;
 
