@@ -3,13 +3,13 @@
 # ./run.sh test   builds, serves a copy of the site on fresh test databases at port 8081, runs the tests, stops
 set -euo pipefail
 root=$(cd "$(dirname "$0")" && pwd)
-site="$root/src/c_23/UI/UI.Website"
-db="$root/src/c_23/Database"
+site="$root/src/UI/UI.Website"
+db="$root/src/Database"
 # The application's key for the query string tokens (BasePage): a new one at each start, shared with the tests that make such tokens.
 export TDS_QUERY_STRING_KEY=${TDS_QUERY_STRING_KEY:-$(od -An -N16 -tx1 /dev/urandom | tr -d ' \n')}
 
 build() {
-    dotnet build "$root/src/c_23/TDS.sln" -nologo -v q
+    dotnet build "$root/src/TDS.sln" -nologo -v q
 }
 
 # databases MAIN GRIEVANCE [fresh]: starts MariaDB, makes the user, and loads the .sql files into missing databases.
