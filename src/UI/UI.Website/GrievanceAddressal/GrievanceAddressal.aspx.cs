@@ -1074,7 +1074,7 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
         rptGrievance.DataBind();
         if (gAddressals.Count < 5)
         {
-            navPanel.Height = Convert.ToInt32("250");
+            navPanel.Height = 250;
         }
         /* Enable Visiblity of Pagination Controls */
         if (recordList.Count() > 0)
@@ -1389,7 +1389,7 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
             return;
         }
 
-        selectedPageSize.Value = Convert.ToString(cmbGoTo.Text);
+        selectedPageSize.Value = cmbGoTo.Text;
         int pageSize = Convert.ToInt32(selectedPageSize.Value);
         int SearchValue = Common.ConvertToInt(ddlSearchDropDownList.SelectedValue);
 
@@ -1455,12 +1455,12 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
                 {
                     this.ddlGrievanceForm.SelectedValue = ddlGrievanceForm.Items.FindByValue(getResult.FormID.ToString()).Value;
                     this.ddlGrievanceForm.Enabled = false;
-                    if (ddlSelectionType.Items.FindByText(getResult.GrievanceName.ToString()) == null)
+                    if (ddlSelectionType.Items.FindByText(getResult.GrievanceName) == null)
                     {
                         /* A Form24Q only type, while the list holds the types of another form */
                         ddlSelectionType.Items.Add(new ListItem(getResult.GrievanceName, getResult.CorrectionTypeID.ToString()));
                     }
-                    ddlSelectionType.SelectedValue = ddlSelectionType.Items.FindByText(getResult.GrievanceName.ToString()).Value;
+                    ddlSelectionType.SelectedValue = ddlSelectionType.Items.FindByText(getResult.GrievanceName).Value;
                     ddlSelectionType.Enabled = false;
 
                     ddlFinYear.SelectedValue = ddlFinYear.Items.FindByValue(getResult.Finyear.ToString()).Value;
@@ -1469,8 +1469,8 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
                     hdnGrievanceID.Value = e.CommandArgument.ToString();
                     
                     hdnFinyear.Value = ddlFinYear.SelectedValue;
-                    txtCustomerID.Text = getResult.CustomerID.ToString();
-                    txtCustomerName.Text = getResult.CustomerName.ToString();
+                    txtCustomerID.Text = getResult.CustomerID;
+                    txtCustomerName.Text = getResult.CustomerName;
                     txtPANtoUpdate.Text = getResult.PAN;
                     txtDeductionSlNo.Text = getResult.DeductionSlNO;
                     txtSerialNo.Text = rowNum;
@@ -1490,7 +1490,7 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
                     }
                     else ddlCBSUpdate.SelectedValue = ddlCBSUpdate.Items.FindByValue(getResult.CBSUpdate.ToString()).Value;
                     txtCBSTranID.Text = getResult.CBSTranID;
-                    List<GrievanceAddressal> getDescription = new DeducteeFacade().GetDesDateTime(Convert.ToInt32(hdnGrievanceID.Value.ToString()), newConstring);
+                    List<GrievanceAddressal> getDescription = new DeducteeFacade().GetDesDateTime(Convert.ToInt32(hdnGrievanceID.Value), newConstring);
                     var records = getDescription
                   .Select(grievance => new
                   {
@@ -1514,7 +1514,7 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
 
                   });
                     var listStat = recordStats.ToList().OrderByDescending(item => item.GrievanceDesID).FirstOrDefault();
-                    hdnUserName.Value = listStat.userName.ToString();
+                    hdnUserName.Value = listStat.userName;
                     if (SessionHelper.Current.AuthenticationService.AuthenticatedUser.IsSuperAdmin == true)
                     {
                         if (listStat.status == 1 || listStat.status == 4 || listStat.status == 6 || listStat.status == 7 || listStat.status == 8 || listStat.status == 9)
@@ -1695,7 +1695,7 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
                 }
                 else
                 {
-                    if (Convert.ToString(Decrypt_Query_String_Master(Request.QueryString["ID"])) == "2")
+                    if (Decrypt_Query_String_Master(Request.QueryString["ID"]) == "2")
                     {
                         LinkButton hlnkDelete = (LinkButton)e.Item.FindControl("hlnkDelete");
                         hlnkDelete.Attributes.Add("onclick", "return OnDelete('Are you sure you want to Delete Record ?')");
@@ -1711,7 +1711,7 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
             else
             {
                 LinkButton hlnkDelete = (LinkButton)e.Item.FindControl("hlnkDelete");
-                if (hlnkDelete.Enabled == true && Convert.ToString(Decrypt_Query_String_Master(Request.QueryString["ID"])) == "1")
+                if (hlnkDelete.Enabled == true && Decrypt_Query_String_Master(Request.QueryString["ID"]) == "1")
                 {
                     hlnkDelete.Enabled = true;
                 }
@@ -1725,7 +1725,7 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
     private void DeleteData(int grievanceID)
     {
         int intresult = 0;
-        intresult = new DeducteeFacade().DeleteGrievanceDetail(Convert.ToInt32(grievanceID.ToString()), newConstring);
+        intresult = new DeducteeFacade().DeleteGrievanceDetail(grievanceID, newConstring);
         if (intresult >= 0)
         {
             ShowAlertMessage("Request deleted successfully.");
@@ -1924,7 +1924,7 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
         double fileLenth;
         
         string sAppPath = Server.MapPath("~");
-        int branchID = Convert.ToInt32(SessionHelper.Current.SelectedBranchID);
+        int branchID = SessionHelper.Current.SelectedBranchID;
         int finyr = Common.ConvertToInt(SessionHelper.Current.FinYear);
         string finYear = Common.ConvertToString(finyr) + "-" + Common.ConvertToString(finyr+1).Substring(2);
         BranchFolder = sAppPath + "\\UserFiles";
@@ -1979,7 +1979,7 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
     protected void rptrDetails_ItemCommand(object source, RepeaterCommandEventArgs e)
     {
         LinkButton rptrDetails = (LinkButton)e.Item.FindControl("lnkDownloadZipFile");
-        string zipFilePath = rptrDetails.CommandArgument.ToString();
+        string zipFilePath = rptrDetails.CommandArgument;
         if (e.CommandName == "Download")
         {
             String fileName;
@@ -2018,7 +2018,7 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
         if (e.Item.ItemType == ListItemType.Item || e.Item.ItemType == ListItemType.AlternatingItem)
         {
             LinkButton rptrDetails = (LinkButton)e.Item.FindControl("lnkDownloadZipFile");
-            string zipFilePath = rptrDetails.CommandArgument.ToString();
+            string zipFilePath = rptrDetails.CommandArgument;
             if (zipFilePath == "")
             {
                 rptrDetails.Visible = false;
