@@ -1605,7 +1605,7 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
              {
 
                  GrievanceDesID = grievance.GrievanceDesID,
-                 StatusID = GetStatusName(grievance.Status.ToString()),
+                 Status = GetStatusName(grievance.Status.ToString()),
                  Description = grievance.Description,
                  DesDateTime = grievance.DesDateTime,
                  ZipPath = grievance.CorrFileReff
@@ -1978,8 +1978,8 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
     #region "rptrDetails_ItemCommand"
     protected void rptrDetails_ItemCommand(object source, RepeaterCommandEventArgs e)
     {
-        LinkButton rptrDetails = (LinkButton)e.Item.FindControl("lnkDownloadZipFile");
-        string zipFilePath = rptrDetails.CommandArgument;
+        LinkButton lnkDownloadZipFile = (LinkButton)e.Item.FindControl("lnkDownloadZipFile");
+        string zipFilePath = lnkDownloadZipFile.CommandArgument;
         if (e.CommandName == "Download")
         {
             String fileName;
@@ -2017,11 +2017,11 @@ public partial class GrievanceAddressal_GrievanceAddressal : BasePage
     {
         if (e.Item.ItemType == ListItemType.Item || e.Item.ItemType == ListItemType.AlternatingItem)
         {
-            LinkButton rptrDetails = (LinkButton)e.Item.FindControl("lnkDownloadZipFile");
-            string zipFilePath = rptrDetails.CommandArgument;
+            LinkButton lnkDownloadZipFile = (LinkButton)e.Item.FindControl("lnkDownloadZipFile");
+            string zipFilePath = lnkDownloadZipFile.CommandArgument;
             if (zipFilePath == "")
             {
-                rptrDetails.Visible = false;
+                lnkDownloadZipFile.Visible = false;
             }
         }
     }
